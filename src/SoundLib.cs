@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "SoundLib", menuName = "ScrObj/SoundLib")]
+public class SoundLib : ScriptableObject {
+
+}

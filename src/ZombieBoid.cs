@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ZombieBoid : Boid
+{
+    protected override Vector3 calcVelocity()
+    {
+        Vector3 velocity = Vector3.zero;
+        if (!owner.CanMove)
+            return velocity;
+        Zombie selfZombie = (Zombie)owner;
+        velocity = ((Vector3)Player.inst.getAvatarPos()- transform.position).normalized * owner.MoveSpeed;
+        return velocity;
+    }
+}
