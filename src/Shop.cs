@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 /// nan maps to no item list; getItemsForCategory returns null for it.
 /// </summary>
 public enum ShopCategory { hats, guns, shirts, iaps, nan }
-public enum PaymentType { Free, Coin, Suits, nan }
+public enum PaymentType { Free, Coin, Suits, Watch, nan }
 public class Shop : MonoBehaviour
 {
     public static Shop inst;

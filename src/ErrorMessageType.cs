@@ -1,0 +1,1 @@
+public enum ErrorMessageType { error, warning, info }
