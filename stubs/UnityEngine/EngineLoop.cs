@@ -62,6 +62,7 @@ namespace UnityEngine
             Time.ResetClock();
             Input.Clear();
             Physics2D.ResetState();
+            UnityEngine.Advertisements.Advertisement.Reset();
             Random.InitState(0);
         }
 
