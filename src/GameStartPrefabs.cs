@@ -103,8 +103,8 @@ public static partial class GameStart
         var go = obj("Avatar", c.prefabs, layer: PlayerLayer, tag: "Player");
         var body = go.AddComponent<Rigidbody2D>();
         var health = go.AddComponent<Health>();
-        var hitbox = obj("hitbox", go.transform, 0, 0.4f, PlayerLayer, "Player").AddComponent<BoxCollider2D>();
-        hitbox.size = new Vector2(0.6f, 0.8f);
+        var hitbox = obj("hitbox", go.transform, 0, 0.3f, PlayerLayer, "Player").AddComponent<BoxCollider2D>();
+        hitbox.size = new Vector2(0.6f, 0.6f);
 
         var viewGo = obj("view", go.transform, layer: PlayerLayer);
         var rend = spriteRenderer(viewGo, "avatar", 0.8f, 1.2f);

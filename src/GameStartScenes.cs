@@ -262,12 +262,7 @@ public static partial class GameStart
         set(notEnough, "howManyCoins", text(content, "howManyCoins"));
 
         var settings = screen<SettingsScreen>(canvas, out content);
-        set(settings, "sfxButton", image(content, "sfxButton"));
-        set(settings, "sfxButtonOn", sprite("sfxOn"));
-        set(settings, "sfxButtonOff", sprite("sfxOff"));
-        set(settings, "musicButton", image(content, "musicButton"));
-        set(settings, "musicButtonOn", sprite("musicOn"));
-        set(settings, "musicButtonOff", sprite("musicOff"));
+        soundSwitches(settings, content);
 
         screen<LicencesScreen>(canvas, out content);
 
@@ -285,6 +280,19 @@ public static partial class GameStart
 
         var promo = screen<PromoScreen>(canvas, out content);
         promo.promoName = text(content, "promoName");
+    }
+
+    /// <summary>
+    /// The sfx and music switch buttons with their on and off sprites.
+    /// </summary>
+    private static void soundSwitches(UiScreen screen, Transform content)
+    {
+        set(screen, "sfxButton", image(content, "sfxButton"));
+        set(screen, "sfxButtonOn", sprite("sfxOn"));
+        set(screen, "sfxButtonOff", sprite("sfxOff"));
+        set(screen, "musicButton", image(content, "musicButton"));
+        set(screen, "musicButtonOn", sprite("musicOn"));
+        set(screen, "musicButtonOff", sprite("musicOff"));
     }
 
     private static IAPButton iapButton(Transform parent, SuitsScreen suits, ScrObj_Bundle bundle)
@@ -311,12 +319,7 @@ public static partial class GameStart
         pause.coinsAmountText = text(content, "coinsAmountText");
         pause.levelNumberText = text(content, "levelNumberText");
         pause.waveNumberText = text(content, "waveNumberText");
-        set(pause, "sfxButton", image(content, "sfxButton"));
-        set(pause, "sfxButtonOn", sprite("sfxOn"));
-        set(pause, "sfxButtonOff", sprite("sfxOff"));
-        set(pause, "musicButton", image(content, "musicButton"));
-        set(pause, "musicButtonOn", sprite("musicOn"));
-        set(pause, "musicButtonOff", sprite("musicOff"));
+        soundSwitches(pause, content);
 
         var cont = screen<ContinueScreen>(canvas, out content);
         cont.continueBar = image(content, "continueBar");
