@@ -62,11 +62,11 @@ public class SuitsScreen : UiScreen {
     }
 
     /// <summary>
-    /// Refresh first so the bought bundle shows its done state, then let Shop handle the product.
+    /// Let Shop handle the product first, then refresh so the bought bundle shows its done state.
     /// </summary>
     public void purchaseSuccess (Product product) {
-        updateButtons();
         Shop.inst.successfulIapPurchase(product);
+        updateButtons();
     }
 
     public void purchaseFail (Product product, PurchaseFailureReason reason) {
