@@ -46,6 +46,8 @@ public class PlayTests : SceneTest
     {
         StartLevel();
         var dummy = All<Dummy>().First();
+        foreach (var other in All<Dummy>().Skip(1))
+            other.transform.position = new Vector3(12, -1, 0);
         Avatar.transform.position = new Vector3(3, 0.2f, 0);
         dummy.transform.position = new Vector3(6, 0.2f, 0);
         Drag(900, 500, 1000, 500);
