@@ -203,10 +203,10 @@ namespace UnityEngine
             {
                 mb.awoken = true;
                 Call(mb, "Awake");
-                if (mb.destroyed || !mb.gameObject.activeInHierarchy) return;
+                if (mb.destroyed) return;
                 startQueue.Add(mb);
             }
-            if (mb.enabled) Call(mb, "OnEnable");
+            if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable");
         }
 
         internal static void ActivationChanged(GameObject go, bool nowActive)
