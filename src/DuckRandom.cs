@@ -11,7 +11,8 @@ public class DuckRandom
     public static void InitRandom(string seed)
     {
         // The seed string is hashed to the int seed System.Random needs.
-        int hash = seed.GetHashCode();
+        int hash = 0;
+        foreach (char c in seed) hash = hash * 31 + c;
         Debug.Log("init level with seed (" + seed + ") and its hashcode  (" + hash + ")");
         pseudoRandom = new System.Random(hash);
     }
