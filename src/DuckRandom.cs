@@ -11,8 +11,7 @@ public class DuckRandom
     public static void InitRandom(string seed)
     {
         // The seed string is hashed to the int seed System.Random needs.
-        int hash = 0;
-        foreach (char c in seed) hash = hash * 31 + c;
+        int hash = seed.GetHashCode();
         Debug.Log("init level with seed (" + seed + ") and its hashcode  (" + hash + ")");
         pseudoRandom = new System.Random(hash);
     }

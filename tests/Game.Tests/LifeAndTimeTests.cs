@@ -74,16 +74,19 @@ public class LifeAndTimeTests : SceneTest
     }
 
     [Fact]
-    public void J13_KilledCreaturesDropSeededCoinsThatFlyToTheAvatar()
+    public void J13_KilledCreaturesDropCoinsByTheLevelsChanceThatFlyToTheAvatar()
     {
         StartLevel();
+        var config = Get<LevelConfigVariable>(LevelGenerator.inst, "currentConfig");
         var avatarPos = Avatar.transform.position;
         var drops = "";
-        foreach (var dummy in All<Dummy>())
+        var dummies = All<Dummy>();
+        for (int i = 0; i < dummies.Length; i++)
         {
-            dummy.transform.position = avatarPos;
+            config.coinDropChance = i < 2 ? 1 : 0;
+            dummies[i].transform.position = avatarPos;
             int before = All<Coin>().Length;
-            dummy.health.damage(100, null);
+            dummies[i].health.damage(100, null);
             drops += All<Coin>().Length - before;
         }
         Assert.Equal("110", drops);
