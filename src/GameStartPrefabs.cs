@@ -373,7 +373,8 @@ public static partial class GameStart
 
     /// <summary>
     /// A house: its body on the obstacle layer and, when walkable, a door trigger tagged "House" and a
-    /// "walked" clip whose event lets the visitor out.
+    /// "walked" clip whose event lets the visitor out. The animator sits on a child, so that the event
+    /// reaches the House only through its catcher (SendMessage would also call House.onDoneWalkin).
     /// </summary>
     private static T buildHouse<T>(Content c, string name, bool walkable) where T : House
     {
@@ -390,9 +391,10 @@ public static partial class GameStart
             doorCol.size = new Vector2(1, 0.6f);
             doorCol.isTrigger = true;
             door = doorCol;
-            animat = go.AddComponent<Animator>();
+            var animGo = obj("anim", go.transform, layer: ObstacleLayer);
+            animat = animGo.AddComponent<Animator>();
             animat.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { clip("walked", 1f, "onDoneWalkin") } };
-            catcher = go.AddComponent<AnimationEventCatcher>();
+            catcher = animGo.AddComponent<AnimationEventCatcher>();
         }
         return add<T>(go,
             "inwalkable", walkable, "doorCol", door, "rend", rend, "catcher", catcher, "animat", animat,

@@ -91,6 +91,9 @@ namespace UnityEngine
     public static class Physics2D
     {
         static readonly int[] masks = new int[32];
+
+        /// <summary>Whether overlap and ray queries find trigger colliders (the project setting "Queries Hit Triggers").</summary>
+        public static bool queriesHitTriggers = true;
         static Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
 
         static Physics2D() { ResetState(); }
@@ -98,6 +101,7 @@ namespace UnityEngine
         internal static void ResetState()
         {
             for (int i = 0; i < 32; i++) masks[i] = ~0;
+            queriesHitTriggers = true;
             ResetContacts();
         }
 
@@ -143,7 +147,7 @@ namespace UnityEngine
         {
             var found = new List<Collider2D>();
             foreach (var c in AllColliders())
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && CircleOverlaps(point, radius, c)) found.Add(c);
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger) && CircleOverlaps(point, radius, c)) found.Add(c);
             return found.ToArray();
         }
 
@@ -154,7 +158,7 @@ namespace UnityEngine
             float bestT = float.PositiveInfinity;
             foreach (var c in AllColliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (!queriesHitTriggers && c.isTrigger)) continue;
                 if (!RayHits(origin, dir, c, out float t, out Vector2 normal) || t > distance || t >= bestT) continue;
                 bestT = t;
                 best = new RaycastHit2D { collider = c, distance = t, normal = normal, point = origin + dir * t };
