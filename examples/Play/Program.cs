@@ -96,12 +96,16 @@ public static class Program
                 .Concat(content.GetComponentsInChildren<Transform>().Where(t => t.name.EndsWith("Holder") || t.name.EndsWith("Mark")).Select(t => t.name));
             Console.WriteLine("screen " + screen.GetType().Name + ": " + string.Join(", ", shown));
         }
+        var loading = Object.FindObjectOfType<EnterHouseLoading>();
+        if (loading != null && loading.transform.GetChild(0).gameObject.activeSelf)
+            Console.WriteLine("enter bar " + loading.GetComponentInChildren<Image>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         foreach (Creature creature in Object.FindObjectsOfType(typeof(Creature)))
         {
             var gun = creature.GetComponentInChildren<Gun>();
             Console.WriteLine((creature is PlayerAvatar ? "avatar " : "creature " + creature.GetType().Name + " ")
                 + "at " + creature.transform.position + " health " + creature.health.getHealth()
-                + (creature.IsAlive ? "" : " (dead)") + (gun != null ? " gun " + gun.GetType().Name : ""));
+                + (creature.IsAlive ? "" : " (dead)") + (creature.GetComponentInChildren<SpriteRenderer>().enabled ? "" : " (hidden)")
+                + (gun != null ? " gun " + gun.GetType().Name : ""));
         }
         foreach (House house in Object.FindObjectsOfType(typeof(House)))
             Console.WriteLine("house " + house.GetType().Name + " at " + house.transform.position + (house.CanWalkIn ? " open" : ""));
