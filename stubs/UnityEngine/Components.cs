@@ -40,14 +40,13 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; }
         internal Vector2 size { get { return new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit };
         }
     }
 
@@ -149,7 +148,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { if (value) Play(name); }
 
-        public bool IsPlaying(string name) { return playing != null && playing.name == name && clipTime < playing.length; }
+        bool IsPlaying(string name) { return playing != null && playing.name == name && clipTime < playing.length; }
 
         void Play(string name)
         {
@@ -181,7 +180,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }

@@ -44,7 +44,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
 
         internal override Vector2 HalfSize
         {
@@ -67,7 +67,6 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 normal;
-        public Vector2 point;
     }
 
     public class Collision2D
@@ -82,7 +81,6 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public float distance { get; internal set; }
         public Vector2 normal { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Transform transform { get { return collider?.transform; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -161,7 +159,7 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.gameObject.layer)) == 0 || (!queriesHitTriggers && c.isTrigger)) continue;
                 if (!RayHits(origin, dir, c, out float t, out Vector2 normal) || t > distance || t >= bestT) continue;
                 bestT = t;
-                best = new RaycastHit2D { collider = c, distance = t, normal = normal, point = origin + dir * t };
+                best = new RaycastHit2D { collider = c, distance = t, normal = normal };
             }
             return best;
         }
@@ -343,8 +341,8 @@ namespace UnityEngine
                 {
                     string message = stay ? "OnCollisionStay2D" : "OnCollisionEnter2D";
                     var n = Normal(a, b, normals);
-                    Send(a, message, new Collision2D { collider = b, contacts = new[] { new ContactPoint2D { normal = n, point = b.Center } } });
-                    Send(b, message, new Collision2D { collider = a, contacts = new[] { new ContactPoint2D { normal = -n, point = a.Center } } });
+                    Send(a, message, new Collision2D { collider = b, contacts = new[] { new ContactPoint2D { normal = n } } });
+                    Send(b, message, new Collision2D { collider = a, contacts = new[] { new ContactPoint2D { normal = -n } } });
                 }
             }
             foreach (var pair in previous)

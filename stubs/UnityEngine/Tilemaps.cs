@@ -18,7 +18,6 @@ namespace UnityEngine.Tilemaps
         [SerializeField] private Vector3Int boundsMin;
         [SerializeField] private Vector3Int boundsSize;
 
-        public Vector3Int origin { get { return boundsMin; } }
         public Vector3Int size { get { return boundsSize; } }
 
         public void SetTile(Vector3Int position, TileBase tile)
