@@ -175,7 +175,8 @@ namespace UnityEngine
             Print("Exception: " + e);
         }
 
-        static IEnumerable<T> Live<T>() where T : Component
+        /// <summary>Components of that type on active objects, in the order the objects were made.</summary>
+        internal static List<T> Live<T>() where T : Component
         {
             var list = new List<T>();
             foreach (var go in objects.ToArray())

@@ -74,15 +74,9 @@ namespace UnityEngine
         /// <summary>Active objects only, in the order they were made.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            var found = new List<Object>();
-            foreach (var go in EngineLoop.objects.ToArray())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c) && !c.destroyed && (!(c is Behaviour b) || b.enabled)) found.Add(c);
-            }
-            return found.ToArray();
+            return EngineLoop.Live<Component>()
+                .FindAll(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled))
+                .ConvertAll<Object>(c => c).ToArray();
         }
     }
 

@@ -123,16 +123,12 @@ namespace UnityEngine
 
         static bool LayersCollide(int a, int b) { return (masks[a] & (1 << b)) != 0; }
 
-        static List<Collider2D> AllColliders()
+        static List<Collider2D> AllColliders() { return EngineLoop.Live<Collider2D>().FindAll(c => c.enabled); }
+
+        /// <summary>The colliders a query sees: on the mask's layers, and triggers only if queries hit them.</summary>
+        static IEnumerable<Collider2D> Queried(int layerMask)
         {
-            var list = new List<Collider2D>();
-            foreach (var go in EngineLoop.objects)
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (var c in go.components)
-                    if (c is Collider2D col && col.enabled && !col.destroyed) list.Add(col);
-            }
-            return list;
+            return AllColliders().FindAll(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
         }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = ~0)
@@ -144,8 +140,8 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = ~0)
         {
             var found = new List<Collider2D>();
-            foreach (var c in AllColliders())
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger) && CircleOverlaps(point, radius, c)) found.Add(c);
+            foreach (var c in Queried(layerMask))
+                if (CircleOverlaps(point, radius, c)) found.Add(c);
             return found.ToArray();
         }
 
@@ -154,9 +150,8 @@ namespace UnityEngine
             var dir = direction.normalized;
             var best = new RaycastHit2D();
             float bestT = float.PositiveInfinity;
-            foreach (var c in AllColliders())
+            foreach (var c in Queried(layerMask))
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (!queriesHitTriggers && c.isTrigger)) continue;
                 if (!RayHits(origin, dir, c, out float t, out Vector2 normal) || t > distance || t >= bestT) continue;
                 bestT = t;
                 best = new RaycastHit2D { collider = c, distance = t, normal = normal };
@@ -254,7 +249,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    circleOut = BoxPush(p, Vector2.zero, bc, h, circle.Radius);
+                    circleOut = BoxPush(p, bc, h, circle.Radius);
                 }
                 push = a.IsCircle ? circleOut : -circleOut;
                 return true;
@@ -268,7 +263,7 @@ namespace UnityEngine
             return true;
         }
 
-        static Vector2 BoxPush(Vector2 p, Vector2 half, Vector2 bc, Vector2 h, float extra)
+        static Vector2 BoxPush(Vector2 p, Vector2 bc, Vector2 h, float extra)
         {
             float left = p.x - (bc.x - h.x), right = bc.x + h.x - p.x, down = p.y - (bc.y - h.y), up = bc.y + h.y - p.y;
             float m = Math.Min(Math.Min(left, right), Math.Min(down, up));
@@ -280,14 +275,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            var bodies = new List<Rigidbody2D>();
-            foreach (var go in EngineLoop.objects.ToArray())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (var c in go.components)
-                    if (c is Rigidbody2D rb && !rb.destroyed) bodies.Add(rb);
-            }
-            foreach (var rb in bodies)
+            foreach (var rb in EngineLoop.Live<Rigidbody2D>())
                 if (rb.velocity.sqrMagnitude > 0) rb.position = rb.position + rb.velocity * dt;
 
             var all = AllColliders();
