@@ -49,6 +49,7 @@ public class PlayerInput : MonoBehaviour {
         worldScreenPos.z = 0;
         touchDownCenterOffset =
             worldScreenPos - screenCenterPos.value;
+        movePosOffset = touchDownCenterOffset;
         tapDown = true;
         
         inputDown?.Invoke();

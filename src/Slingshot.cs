@@ -31,6 +31,7 @@ public class Slingshot : MonoBehaviour {
         PlayerInput.inst.inputUp += onInputUp;
         Player.inst.avatarDiedEvent += onAvatarDie;
         Player.inst.playerReadyevent += onAvatarReady;
+        Player.inst.playerAvatarSaved += onAvatarReady;
     }
 
     private void onInputDown() {
@@ -57,10 +58,6 @@ public class Slingshot : MonoBehaviour {
     }
 
     private void onAvatarDie() {
-        PlayerInput.inst.inputDown -= onInputDown;
-        PlayerInput.inst.inputUp -= onInputUp;
-        Player.inst.avatarDiedEvent -= onAvatarDie;
-
         joystickBase.gameObject.SetActive(false);
         joystickStick.gameObject.SetActive(false);
     }

@@ -167,6 +167,21 @@ public class LifeAndTimeTests : SceneTest
     }
 
     [Fact]
+    public void J16_AfterAContinueTheJoystickShowsAndTheAvatarWalksWhereDragged()
+    {
+        StartLevel();
+        KillAvatar();
+        Wait(3);
+        ContinueScreen.inst.continueBtn();
+        Wait(2.5f);
+        Assert.True(Slingshot.inst.transform.GetChild(0).gameObject.activeSelf);
+        var start = Avatar.transform.position;
+        Drag(900, 500, 900, 300);
+        Wait(0.5f);
+        Assert.True(Avatar.transform.position.y < start.y - 0.4f);
+    }
+
+    [Fact]
     public void J16_NoThanksOrTheTimeRunningOutEndsTheGame()
     {
         StartLevel();

@@ -42,6 +42,21 @@ public class PlayTests : SceneTest
     }
 
     [Fact]
+    public void J09_ATouchWithoutADragLeavesTheAvatarStanding()
+    {
+        StartLevel();
+        Drag(900, 500, 1100, 500);
+        Wait(0.3f);
+        Release();
+        Wait(1);
+        var still = Avatar.transform.position;
+        EngineLoop.Touch(TouchPhase.Began, new Vector2(500, 300));
+        Frame();
+        Wait(0.5f);
+        Assert.True((Avatar.transform.position - still).magnitude < 0.05f);
+    }
+
+    [Fact]
     public void J10_MovingShootsBulletsThatHurtCreatures()
     {
         StartLevel();
