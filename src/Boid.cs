@@ -62,7 +62,7 @@ public abstract class Boid : MonoBehaviour {
                 }
                 
                 // This boid's own collider is included when it is on enemyMask. The helpers skip
-                // it by gameObject and divide by Length - 1 to count it out.
+                // it by the Boid it belongs to and divide by Length - 1 to count it out.
                 Collider2D[] neighs = Physics2D
                     .OverlapCircleAll(transform.position,
                         viewRadius,
@@ -133,7 +133,7 @@ public abstract class Boid : MonoBehaviour {
             var center = Vector3.zero;
 
             for (var i = 0; i < neighs.Length; i++) {
-                if (neighs[i].gameObject == gameObject)
+                if (neighs[i].GetComponentInParent<Boid>() == this)
                     continue;
 
                 center += neighs[i].transform.position;
@@ -157,7 +157,7 @@ public abstract class Boid : MonoBehaviour {
             var mDir = Vector3.zero;
 
             for (var i = 0; i < neighs.Length; i++) {
-                if (neighs[i].gameObject == gameObject)
+                if (neighs[i].GetComponentInParent<Boid>() == this)
                     continue;
 
                 var dir = neighs[i].transform.position - transform.position;
@@ -180,7 +180,7 @@ public abstract class Boid : MonoBehaviour {
     
             var sumVelocity = Vector3.zero;
             for (var i = 0; i < neighs.Length; i++) {
-                if (neighs[i].gameObject == gameObject)
+                if (neighs[i].GetComponentInParent<Boid>() == this)
                     continue;
 
                 // Every collider on enemyMask needs a Boid on itself or a parent, or this

@@ -317,6 +317,10 @@ public static partial class GameStart
         e.dummyExplosive = dummyExplosive;
 
         var flieNeutral = buildCreature<FlieNeutral, FlieNeutralBoid>(c, "FlieNeutral", 2, false);
+        // Its boid gives a heading only on the step that changes direction, so the push is strong and
+        // glides out over changeDirDelay.
+        set(flieNeutral, "moveSpeed", 50f);
+        set(flieNeutral, "friction", 1f);
         set(flieNeutral, "swarmLoopSfxPlayer", flieNeutral.gameObject.AddComponent<AudioSource>());
         e.flieNeutral = flieNeutral;
 
@@ -372,22 +376,25 @@ public static partial class GameStart
     #region houses
 
     /// <summary>
-    /// A house: its body on the obstacle layer and, when walkable, a door trigger tagged "House" and a
-    /// "walked" clip whose event lets the visitor out. The animator sits on a child, so that the event
-    /// reaches the House only through its catcher (SendMessage would also call House.onDoneWalkin).
+    /// A house standing on its position, as a pivot at its base puts it: its body and view above it on
+    /// the obstacle layer and, when walkable, a door trigger tagged "House" at the base, facing the
+    /// street, and a "walked" clip whose event lets the visitor out. The animator sits on a child, so
+    /// that the event reaches the House only through its catcher (SendMessage would also call
+    /// House.onDoneWalkin).
     /// </summary>
     private static T buildHouse<T>(Content c, string name, bool walkable) where T : House
     {
         var go = obj(name, c.prefabs, layer: ObstacleLayer);
         var bodyCol = go.AddComponent<BoxCollider2D>();
         bodyCol.size = new Vector2(3, 3);
-        var rend = spriteRenderer(go, name, 3, 3);
+        bodyCol.offset = new Vector2(0, 1.5f);
+        var rend = spriteRenderer(obj("view", go.transform, 0, 1.5f, ObstacleLayer), name, 3, 3);
         Collider2D door = null;
         AnimationEventCatcher catcher = null;
         Animator animat = null;
         if (walkable)
         {
-            var doorCol = obj("door", go.transform, 0, -1.7f, ObstacleLayer, "House").AddComponent<BoxCollider2D>();
+            var doorCol = obj("door", go.transform, 0, -0.2f, ObstacleLayer, "House").AddComponent<BoxCollider2D>();
             doorCol.size = new Vector2(1, 0.6f);
             doorCol.isTrigger = true;
             door = doorCol;
@@ -405,9 +412,9 @@ public static partial class GameStart
     {
         c.house = buildHouse<House>(c, "House", true);
         c.cashHouse = buildHouse<CashHouse>(c, "CashHouse", true);
-        set(c.cashHouse, "walkInLine", obj("walkInLine", c.cashHouse.transform, 0, -2.2f).transform);
+        set(c.cashHouse, "walkInLine", obj("walkInLine", c.cashHouse.transform, 0, -0.7f).transform);
         c.drugStore = buildHouse<DrugStore>(c, "DrugStore", true);
-        set(c.drugStore, "walkInLine", obj("walkInLine", c.drugStore.transform, 0, -2.2f).transform);
+        set(c.drugStore, "walkInLine", obj("walkInLine", c.drugStore.transform, 0, -0.7f).transform);
         c.nonWalkableHouse = buildHouse<NonWalkableHouse>(c, "NonWalkableHouse", false);
         set(c.nonWalkableHouse, "houseSprites", new[] { sprite("houseA", 3, 3), sprite("houseB", 3, 3), sprite("houseC", 3, 3) });
     }

@@ -27,8 +27,13 @@ public static partial class GameStart
         var wallsGo = obj("level walls");
         var leftWall = levelWall(wallsGo.transform, "left", -1, 2, 1, 20);
         var rightWall = levelWall(wallsGo.transform, "right", 14, 2, 1, 20);
-        levelWall(wallsGo.transform, "bottom", 50, -2, 120, 1);
-        levelWall(wallsGo.transform, "top", 50, 6, 120, 1);
+        // Top and bottom are rows of unit blocks, so that a boid's ray towards the nearest block's
+        // centre meets the wall's face and steers it off the wall, not along it.
+        for (int x = -5; x < 25; x++)
+        {
+            levelWall(wallsGo.transform, "bottom", x + 0.5f, -2, 1, 1);
+            levelWall(wallsGo.transform, "top", x + 0.5f, 6, 1, 1);
+        }
 
         var groundTileGo = obj("GroundTile", c.prefabs);
         add<GroundTile>(groundTileGo, "view", spriteRenderer(groundTileGo, "ground", 4, 8));

@@ -27,16 +27,23 @@ public class WorldTests : SceneTest
     {
         Load("pattern-editor");
         var start = Creatures.ToDictionary(c => c, c => c.transform.position);
+        var last = new Dictionary<Creature, Vector3>(start);
+        var path = start.Keys.ToDictionary(c => c, c => 0f);
         var player = Avatar.transform.position;
         var shots = new HashSet<string>();
         for (int i = 0; i < 8 * 60; i++)
         {
             Frame();
+            foreach (var c in start.Keys)
+            {
+                path[c] += (c.transform.position - last[c]).magnitude;
+                last[c] = c.transform.position;
+            }
             foreach (var p in All<Projectile>())
                 shots.Add(Get<Creature>(p, "owner").GetType().Name + " " + p.GetType().Name);
         }
         foreach (var walker in new Creature[] { One<Dummy>(), One<DummyExplosive>(), One<FlieNeutral>(), One<FlieBomber>(), One<Pig>(), One<PigExplosive>(), One<Snail>(), One<Bunny>() })
-            Assert.True((walker.transform.position - start[walker]).magnitude > 0.3f, walker.name);
+            Assert.True(path[walker] > 1, walker.name);
         foreach (var chaser in new Creature[] { One<Zombie>(), One<FlieAttacker>() })
             Assert.True((chaser.transform.position - player).magnitude < (start[chaser] - player).magnitude - 1, chaser.name);
         var turtle = One<Turtle>();
@@ -52,6 +59,31 @@ public class WorldTests : SceneTest
         zombie.transform.position = Avatar.transform.position;
         Wait(0.5f);
         Assert.True(Avatar.health.getHealth() < 9);
+    }
+
+    [Fact]
+    public void BoidsCountOnlyOthersAsNeighbours()
+    {
+        Load("pattern-editor");
+        Wait(1);
+        var turtle = One<Turtle>();
+        var start = turtle.transform.position;
+        var snail = One<Snail>();
+        snail.transform.position = start + new Vector3(0.3f, 0);
+        Wait(3);
+        Assert.True((turtle.transform.position - start).magnitude < 0.3f);
+        Assert.True((snail.transform.position - turtle.transform.position).magnitude > 0.6f);
+    }
+
+    [Fact]
+    public void LevelWallsSteerCreaturesOffThem()
+    {
+        StartLevel();
+        var dummies = All<Dummy>();
+        foreach (var other in dummies.Skip(1)) other.transform.position = new Vector3(12, 2, 0);
+        dummies[0].transform.position = new Vector3(6, -0.9f, 0);
+        Wait(1);
+        Assert.True(dummies[0].transform.position.y > -0.8f);
     }
 
     [Fact]
@@ -103,11 +135,13 @@ public class WorldTests : SceneTest
             Wait(0.3f);
         }
         MenuScreen.inst.readyBtnPress();
+        Wait(0.5f);
+        foreach (var c in Creatures) c.transform.position = new Vector3(40, 0);
         var store = All<DrugStore>().First();
         var loading = Get<Transform>(EnterHouseLoading.inst, "content").gameObject;
         var bar = Get<UnityEngine.UI.Image>(EnterHouseLoading.inst, "barImg");
         Avatar.health.damage(5, null);
-        Avatar.transform.position = store.transform.position + new Vector3(0, -2.5f);
+        Avatar.transform.position = store.transform.position + new Vector3(0, -0.8f);
         Wait(2);
         Assert.True(loading.activeSelf);
         Assert.InRange(bar.fillAmount, 0.35f, 0.65f);
@@ -129,11 +163,16 @@ public class WorldTests : SceneTest
         foreach (var c in Creatures) FarKill(c);
         Until(() => store.CanWalkIn, 3);
         var bank = All<CashHouse>().First();
-        var coins = All<Coin>().Length;
-        Avatar.transform.position = bank.transform.position + new Vector3(0, -2.5f);
+        var coins = All<Coin>();
+        Avatar.transform.position = bank.transform.position + new Vector3(0, -0.8f);
         Until(() => Hidden(Avatar), 4.5f);
         Until(() => !Hidden(Avatar), 1.5f);
-        Assert.Equal(coins + 4, All<Coin>().Length);
+        var thrown = All<Coin>().Except(coins).ToArray();
+        Assert.Equal(4, thrown.Length);
+        Avatar.transform.position += new Vector3(0, -3);
+        Until(() => thrown.All(c => c.GetComponentInChildren<Collider2D>().enabled), 1.5f);
+        var body = bank.GetComponent<Collider2D>().bounds;
+        Assert.All(thrown, c => Assert.True(c.transform.position.y < body.center.y - body.extents.y));
         Assert.False(bank.CanWalkIn);
         Assert.DoesNotContain(All<NonWalkableHouse>(), h => h.CanWalkIn);
     }
