@@ -327,9 +327,9 @@ public static partial class GameStart
 
         var gameOver = screen<GameOverScreen>(canvas, out content);
         gameOver.coinsAmountHolder = holder(content, "coinsAmountHolder");
-        gameOver.coinsAmountText = text(gameOver.coinsAmountHolder, "coinsAmountText");
+        gameOver.gainCoinsAmountText = text(gameOver.coinsAmountHolder, "gainCoinsAmountText");
+        gameOver.coinsAmountText = text(content, "coinsAmountText");
         gameOver.levelNumberText = text(content, "levelNumberText");
-        gameOver.gainCoinsAmountText = text(content, "gainCoinsAmountText");
 
         var passed = screen<LevelPassedScreen>(canvas, out content);
         passed.levelNumberText = text(content, "levelNumberText");

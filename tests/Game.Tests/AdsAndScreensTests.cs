@@ -101,6 +101,20 @@ public class AdsAndScreensTests : SceneTest
     }
 
     [Fact]
+    public void TheGameOverAdHidesTheOfferAndTheBalanceShowsTheReward()
+    {
+        LoadMenu();
+        Wait(0.2f);
+        var gameOver = GameOverScreen.inst;
+        gameOver.open();
+        gameOver.gainCoinsThroughAds();
+        Frame();
+        Assert.False(gameOver.coinsAmountHolder.gameObject.activeSelf);
+        Assert.True(gameOver.coinsAmountText.gameObject.activeInHierarchy);
+        Assert.Equal(MoneyManager.inst.moneyBook.gameOverWatchAdRewardAmount.ToString(), gameOver.coinsAmountText.text);
+    }
+
+    [Fact]
     public void J07_SuitsFailUnpaidAndACompletedPurchaseAppliesTheBundleOnce()
     {
         LoadMenu();
