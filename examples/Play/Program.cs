@@ -25,8 +25,12 @@ public static class Program
             if (words.Length == 0) continue;
             Console.WriteLine("> " + line.Trim());
             if (words[0] == "quit") break;
+            var camera = Object.FindObjectOfType<Camera>();
             try { Run(words); }
             catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+            // The command loaded a scene (the old scene's camera is gone): as on the engine, the new
+            // scene runs its first frame before the player's next input.
+            if (!(camera is null) && camera == null) EngineLoop.Frame();
         }
         PlayerPrefs.Save();
     }
@@ -61,12 +65,13 @@ public static class Program
     }
 
     /// <summary>
-    /// A press of a UI button: the public method on the N-th live object of that type.
+    /// A press of a UI button: the public method on the N-th live object of that type, the type found
+    /// by its name in the game's assembly, whatever its namespace.
     /// </summary>
     static void Tap(string[] words)
     {
         var parts = words[1].Split('.');
-        var type = typeof(GameStart).Assembly.GetType(parts[0]) ?? throw new ArgumentException("no type " + parts[0]);
+        var type = typeof(GameStart).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]) ?? throw new ArgumentException("no type " + parts[0]);
         int index = words.Length > 2 ? int.Parse(words[2]) : 0;
         var targets = Object.FindObjectsOfType(type);
         if (index >= targets.Length) throw new ArgumentException("no live " + parts[0] + " number " + index);
@@ -81,8 +86,8 @@ public static class Program
     }
 
     /// <summary>
-    /// What the screen would show: open screens with their texts and bars, the avatar, the creatures,
-    /// the houses and the coins lying about.
+    /// What the screen would show: open screens with their texts, bars, sprites, holders, buttons and
+    /// marks, the avatar and its skins, the creatures, the houses, the coins lying about and the music.
     /// </summary>
     static void Show()
     {
@@ -91,9 +96,7 @@ public static class Program
         {
             var content = (Transform)typeof(UiScreen).GetField("contentTr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
             if (!content.gameObject.activeInHierarchy) continue;
-            var shown = content.GetComponentsInChildren<TMP_Text>().Select(t => t.name + " \"" + t.text + "\"")
-                .Concat(content.GetComponentsInChildren<Image>().Where(i => i.name.EndsWith("Bar")).Select(i => i.name + " " + i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)))
-                .Concat(content.GetComponentsInChildren<Transform>().Where(t => t.name.EndsWith("Holder") || t.name.EndsWith("Mark")).Select(t => t.name));
+            var shown = content.GetComponentsInChildren<Transform>().Where(t => t != content).Select(Shown).Where(s => s != null);
             Console.WriteLine("screen " + screen.GetType().Name + ": " + string.Join(", ", shown));
         }
         var loading = Object.FindObjectOfType<EnterHouseLoading>();
@@ -105,11 +108,33 @@ public static class Program
             Console.WriteLine((creature is PlayerAvatar ? "avatar " : "creature " + creature.GetType().Name + " ")
                 + "at " + creature.transform.position + " health " + creature.health.getHealth()
                 + (creature.IsAlive ? "" : " (dead)") + (creature.GetComponentInChildren<SpriteRenderer>().enabled ? "" : " (hidden)")
-                + (gun != null ? " gun " + gun.GetType().Name : ""));
+                + (gun != null ? " gun " + gun.GetType().Name : "")
+                + string.Concat(creature.GetComponentsInChildren<Skin>().Select(s => " skin " + s.GetComponent<SpriteRenderer>().sprite.name)));
         }
         foreach (House house in Object.FindObjectsOfType(typeof(House)))
-            Console.WriteLine("house " + house.GetType().Name + " at " + house.transform.position + (house.CanWalkIn ? " open" : ""));
+            Console.WriteLine("house " + house.GetType().Name + " at " + house.transform.position + (house.CanWalkIn ? " open" : "")
+                + (house is NonWalkableHouse ? " sprite " + house.GetComponent<SpriteRenderer>().sprite.name : ""));
         foreach (Coin coin in Object.FindObjectsOfType(typeof(Coin)))
             Console.WriteLine("coin at " + coin.transform.position);
+        var music = Object.FindObjectOfType<MusicMan>();
+        if (music != null)
+        {
+            var source = (AudioSource)typeof(MusicMan).GetField("musicSource", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(music);
+            Console.WriteLine("music " + source.clip?.name + " volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture) + (source.isPlaying ? " playing" : " stopped"));
+        }
+    }
+
+    /// <summary>
+    /// One thing of an open screen as the player sees it: a text, a bar's fill, an image's sprite, or
+    /// an object with no behaviour of its own (a holder, button or mark) that is there.
+    /// </summary>
+    static string Shown(Transform t)
+    {
+        var text = t.GetComponent<TMP_Text>();
+        if (text != null) return t.name + " \"" + text.text + "\"";
+        var image = t.GetComponent<Image>();
+        if (image != null && t.name.EndsWith("Bar")) return t.name + " " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
+        if (image != null && image.sprite != null) return t.name + " " + image.sprite.name;
+        return t.GetComponent<Behaviour>() == null ? t.name : null;
     }
 }
