@@ -113,7 +113,7 @@ public static class Program
         }
         foreach (House house in Object.FindObjectsOfType(typeof(House)))
             Console.WriteLine("house " + house.GetType().Name + " at " + house.transform.position + (house.CanWalkIn ? " open" : "")
-                + (house is NonWalkableHouse ? " sprite " + house.GetComponent<SpriteRenderer>().sprite.name : ""));
+                + (house is NonWalkableHouse ? " sprite " + house.GetComponentInChildren<SpriteRenderer>().sprite.name : ""));
         foreach (Coin coin in Object.FindObjectsOfType(typeof(Coin)))
             Console.WriteLine("coin at " + coin.transform.position);
         var music = Object.FindObjectOfType<MusicMan>();
