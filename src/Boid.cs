@@ -180,12 +180,12 @@ public abstract class Boid : MonoBehaviour {
     
             var sumVelocity = Vector3.zero;
             for (var i = 0; i < neighs.Length; i++) {
-                if (neighs[i].GetComponentInParent<Boid>() == this)
-                    continue;
-
                 // Every collider on enemyMask needs a Boid on itself or a parent, or this
                 // dereferences null.
                 var boid = neighs[i].GetComponentInParent<Boid>();
+                if (boid == this)
+                    continue;
+
                 sumVelocity += boid.getVelocity();
 
             }
