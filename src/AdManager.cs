@@ -48,13 +48,17 @@ public class AdManager : MonoBehaviour
         // 0.2 s waits 0.3 s more; one after 0.7 s retries at once.
         while (!unityAdsInitialized)
         {
-            WWW www = new WWW("https://galdemex.com");
+            using WWW www = new WWW("https://galdemex.com");
             float t1 = Time.fixedTime;
             yield return www;
 
             if (string.IsNullOrEmpty(www.error))
             {
+#if UNITY_IOS
+                Advertisement.Initialize(iosGameID);
+#else
                 Advertisement.Initialize(androidGameID);
+#endif
                 unityAdsInitialized = true;
                 Debug.Log("Ads Initialized. There is an internet connection!");
                 break;

@@ -73,10 +73,9 @@ public class Bunny : Enemy {
 	public override Vector3 findTargPos(float _moveDistanceScale){
 		Vector3 dirToPlayer = (Player.inst.getAvatarPos() - transform.position).normalized;
 
-		// The offset is added after normalizing, so the jump is biased up and right before
-		// clamping; e.g. with offset 1 and the player straight to the right this gives (2,1),
-		// length about 2.24, then clamped to maxJumpDistance.
-		dirToPlayer += Vector3.up * offset + Vector3.right * offset;
+		// A random spread of up to ±offset per axis is added after normalizing, before clamping;
+		// e.g. with offset 1 and the player straight to the right x stays between 0 and 2.
+		dirToPlayer += Vector3.up * UnityEngine.Random.Range(-offset, offset) + Vector3.right * UnityEngine.Random.Range(-offset, offset);
 
 		if (dirToPlayer.magnitude > maxJumpDistance) {
 			dirToPlayer = dirToPlayer.normalized * maxJumpDistance;

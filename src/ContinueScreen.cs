@@ -77,9 +77,9 @@ public class ContinueScreen : UiScreen
     public void continueBtn()
     {
         MenuSfx.inst.playButtonSfx();
-        stopTimer();
 
 		if (!AdManager.inst.CanShowRewardedAd()) return;
+        stopTimer();
 
 		AdManager.inst.finishedAd += onAdSuccess;
 		AdManager.inst.failedAd += onAdFail;

@@ -21,6 +21,11 @@ public class Enemy : Creature {
         Player.inst.avatarDiedEvent += onAvatarDie;
     }
 
+	public override void destroyMe() {
+		Player.inst.avatarDiedEvent -= onAvatarDie;
+		base.destroyMe();
+	}
+
 	protected virtual void onAvatarDie() {
 		if (IsAlive) {
 			lockMovement();	

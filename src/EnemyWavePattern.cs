@@ -31,7 +31,7 @@ public class EnemyWavePattern : MonoBehaviour
             {
                 float yRatio = Mathf.Clamp01((float)y / (float)Height);
                 // Get tile at location and convert it into a spawn tile
-                Vector3Int loc = new Vector3Int(x, y, 0);
+                Vector3Int loc = new Vector3Int(x + tilemap.origin.x, y + tilemap.origin.y, 0);
                 Vector3Int roundloc = new Vector3Int(Mathf.RoundToInt(loc.x), Mathf.RoundToInt(loc.y), 0);
                 SpawnTile spawnTile = null;
                 var tileInTilemap = tilemap.GetTile(roundloc);

@@ -38,6 +38,7 @@ public class MusicMan : MonoBehaviour {
     }
 
 	private void onPlayerDie() {
+        StopAllCoroutines();
         musicSource.Stop();
         musicSource.loop = false;
         musicSource.clip = gameOver;
@@ -62,11 +63,12 @@ public class MusicMan : MonoBehaviour {
         float t = 0;
         while (t<duration) {
             var ratio = Mathf.Clamp01(t / duration);
-            musicSource.volume = SoundManager.inst.MusicActivated ? ratio : 0;
+            musicSource.volume = SoundManager.inst.MusicActivated ? ratio * defVolumeVal : 0;
 
             t += Time.deltaTime;
             yield return null;
         }
+        musicSource.volume = SoundManager.inst.MusicActivated ? defVolumeVal : 0;
     }
 
     private void onPlayerSaved() {
@@ -79,6 +81,7 @@ public class MusicMan : MonoBehaviour {
     }
 
     private void onLevelDone() {
+        StopAllCoroutines();
         musicSource.Stop();
         musicSource.loop = false;
         musicSource.clip = win;

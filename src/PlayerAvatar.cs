@@ -110,6 +110,17 @@ public class PlayerAvatar : Creature {
         Slingshot.inst.startSlingshotting();
     }
 
+    public override void destroyMe() {
+        Slingshot.inst.fingerUpEvent -= onFingerUp;
+        Slingshot.inst.fingerDownEvent -= onFingerDown;
+        Slingshot.inst.changeAimEvent -= onSlingshotChangeAimDir;
+        if (!PatternEditor.IsEditorOn) {
+            LevelGenerator.inst.levelPassedEvent -= onLevelPassed;
+        }
+
+        base.destroyMe();
+    }
+
     public void savedYou() {
         onPlayerReady();
         pusher.push();
@@ -326,8 +337,8 @@ public class PlayerAvatar : Creature {
     }
 
     void destroyAndCreateRealSkins(Transform targ, GameObject skinInst, Sprite sprite) {
-        foreach (Transform skin in targ) {
-            DestroyImmediate(skin.gameObject);
+        for (int i = targ.childCount - 1; i >= 0; i--) {
+            DestroyImmediate(targ.GetChild(i).gameObject);
         }
 
         if (skinInst != null) {

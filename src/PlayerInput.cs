@@ -38,7 +38,7 @@ public class PlayerInput : MonoBehaviour {
                 takePos(finger.position);
             }
 
-            if (tapDown && finger.phase == TouchPhase.Ended) {
+            if (tapDown && (finger.phase == TouchPhase.Ended || finger.phase == TouchPhase.Canceled)) {
                 fingerMovedUp();
             }
         }

@@ -276,12 +276,13 @@ namespace UnityEngine
     }
 
     /// <summary>Done at once with no error; this machine has no network to ask.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         public WWW(string url) { this.url = url; }
         public string url { get; }
         public string error { get { return null; } }
         public override bool keepWaiting { get { return false; } }
+        public void Dispose() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -228,6 +228,8 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
+        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
+
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
     }
 

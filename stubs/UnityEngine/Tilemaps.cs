@@ -19,6 +19,7 @@ namespace UnityEngine.Tilemaps
         [SerializeField] private Vector3Int boundsSize;
 
         public Vector3Int size { get { return boundsSize; } }
+        public Vector3Int origin { get { return boundsMin; } }
 
         public void SetTile(Vector3Int position, TileBase tile)
         {

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -199,6 +200,20 @@ public class LifeAndTimeTests : SceneTest
         KillAvatar();
         Wait(3);
         Assert.True(IsOpen(ContinueScreen.inst));
+        Wait(4.2f);
+        Assert.False(IsOpen(ContinueScreen.inst));
+        Assert.True(IsOpen(GameOverScreen.inst));
+    }
+
+    [Fact]
+    public void J16_ContinueWithNoAdReadyLeavesTheTimerRunningToGameOver()
+    {
+        StartLevel();
+        KillAvatar();
+        Wait(2.8f);
+        typeof(UnityEngine.Advertisements.Advertisement).GetMethod("Reset", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+        ContinueScreen.inst.continueBtn();
+        Assert.True(IsOpen(ErrorScreen.inst));
         Wait(4.2f);
         Assert.False(IsOpen(ContinueScreen.inst));
         Assert.True(IsOpen(GameOverScreen.inst));

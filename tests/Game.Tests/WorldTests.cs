@@ -62,6 +62,17 @@ public class WorldTests : SceneTest
     }
 
     [Fact]
+    public void J11_ABunnyHopsTowardsAPlayerOnItsLeft()
+    {
+        Load("pattern-editor");
+        var bunny = One<Bunny>();
+        Avatar.transform.position = bunny.transform.position + new Vector3(-5, 0);
+        var start = bunny.transform.position;
+        Wait(5);
+        Assert.True(bunny.transform.position.x < start.x - 0.5f);
+    }
+
+    [Fact]
     public void BoidsCountOnlyOthersAsNeighbours()
     {
         Load("pattern-editor");
@@ -265,6 +276,23 @@ public class WorldTests : SceneTest
         Assert.True(editor == null);
         Assert.Equal(11, Creatures.Length);
         Assert.All(Creatures, c => Assert.Equal(c.health.getHealth(), Get<float>(c.health, "maxHealth")));
+    }
+
+    [Fact]
+    public void J23_PatternTilesAtNegativeCellsBecomeCreaturesToo()
+    {
+        EngineLoop.LoadScene("pattern-editor");
+        var tilemap = Object.FindObjectOfType<EnemyWavePattern>().GetComponentInChildren<UnityEngine.Tilemaps.Tilemap>();
+        tilemap.CompressBounds();
+        var tiles = new List<(Vector3Int, UnityEngine.Tilemaps.TileBase)>();
+        for (int x = 0; x < tilemap.size.x; x++)
+            for (int y = 0; y < tilemap.size.y; y++)
+                tiles.Add((new Vector3Int(x, y, 0), tilemap.GetTile(new Vector3Int(x, y, 0))));
+        foreach (var (cell, tile) in tiles) tilemap.SetTile(cell, null);
+        foreach (var (cell, tile) in tiles) tilemap.SetTile(new Vector3Int(cell.x - 3, cell.y - 2, 0), tile);
+        Frame();
+        Assert.Equal(11, Creatures.Length);
+        Assert.Equal(new Vector3(-2, 3), Avatar.transform.position);
     }
 
     [Fact]
