@@ -68,7 +68,7 @@ public class MusicMan : MonoBehaviour {
             t += Time.deltaTime;
             yield return null;
         }
-        musicSource.volume = SoundManager.inst.MusicActivated ? defVolumeVal : 0;
+        onMusicSwitch(SoundManager.inst.MusicActivated);
     }
 
     private void onPlayerSaved() {
