@@ -22,23 +22,17 @@ public class Bunny : Enemy {
 	/// </summary>
 	protected override void Start() {
 		base.Start();
-		float localMoveSpeed = moveSpeed;
-		moveSpeed = localMoveSpeed + (UnityEngine.Random.value-0.5f)*0.2f * localMoveSpeed;
+		moveSpeed += (UnityEngine.Random.value - 0.5f) * 0.2f * moveSpeed;
 
-		float localChangeSpeed = changeSpeed;
-		changeSpeed = localChangeSpeed + (UnityEngine.Random.value - 0.5f) * 0.2f * localChangeSpeed;
+		changeSpeed += (UnityEngine.Random.value - 0.5f) * 0.2f * changeSpeed;
 
-		float localFriction = friction;
-		friction = localFriction + (UnityEngine.Random.value - 0.5f) * 0.2f * localFriction;
+		friction += (UnityEngine.Random.value - 0.5f) * 0.2f * friction;
 
-		float localOffset = offset;
-		offset = localOffset + (UnityEngine.Random.value - 0.5f) * 0.2f * localOffset;
+		offset += (UnityEngine.Random.value - 0.5f) * 0.2f * offset;
 
-		float localMaxJumpDistance = maxJumpDistance;
-		maxJumpDistance = localMaxJumpDistance + (UnityEngine.Random.value - 0.5f) * 0.2f * localMaxJumpDistance;
+		maxJumpDistance += (UnityEngine.Random.value - 0.5f) * 0.2f * maxJumpDistance;
 
-		float localMinJumpDistance = minJumpDistance;
-		minJumpDistance = localMinJumpDistance + (UnityEngine.Random.value - 0.5f) * 0.2f * localMinJumpDistance;
+		minJumpDistance += (UnityEngine.Random.value - 0.5f) * 0.2f * minJumpDistance;
 		throwableComp.processUpdateEvent += onThrowProcessUpdate;
 		throwableComp.finishedProcessEvent +=onThrowProcessFinished;
 	}

@@ -17,20 +17,15 @@ public class FlieAttacker : Enemy {
 	/// </summary>
 	protected override void Start() {
 		base.Start();
-		float localMoveSpeed = moveSpeed;
-		moveSpeed = localMoveSpeed + (UnityEngine.Random.value-0.5f)*0.2f * localMoveSpeed;
+		moveSpeed += (UnityEngine.Random.value - 0.5f) * 0.2f * moveSpeed;
 
-		float localChangeSpeed = changeSpeed;
-		changeSpeed = localChangeSpeed + (UnityEngine.Random.value - 0.5f) * 0.2f * localChangeSpeed;
+		changeSpeed += (UnityEngine.Random.value - 0.5f) * 0.2f * changeSpeed;
 
-		float localFriction = friction;
-		friction = localFriction + (UnityEngine.Random.value - 0.5f) * 0.2f * localFriction;
+		friction += (UnityEngine.Random.value - 0.5f) * 0.2f * friction;
 
-		float localPunchDelay = punchDelay;
-		punchDelay = localPunchDelay + (UnityEngine.Random.value - 0.5f) * 0.2f * localPunchDelay;
+		punchDelay += (UnityEngine.Random.value - 0.5f) * 0.2f * punchDelay;
 
-		float localPunchForce = punchForce;
-		punchForce = localPunchForce + (UnityEngine.Random.value - 0.5f) * 0.2f * localPunchForce;
+		punchForce += (UnityEngine.Random.value - 0.5f) * 0.2f * punchForce;
 	}
 	protected override void FixedUpdate () {
 		if (Player.inst.IsAlive && health.IsAlive) {

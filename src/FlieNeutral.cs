@@ -16,20 +16,15 @@ public class FlieNeutral : Enemy {
 	/// </summary>
 	protected override void Start() {
 		base.Start();
-		float localMoveSpeed = moveSpeed;
-		moveSpeed = localMoveSpeed + (UnityEngine.Random.value-0.5f)*0.2f * localMoveSpeed;
+		moveSpeed += (UnityEngine.Random.value - 0.5f) * 0.2f * moveSpeed;
 
-		float localChangeSpeed = changeSpeed;
-		changeSpeed = localChangeSpeed + (UnityEngine.Random.value - 0.5f) * 0.2f * localChangeSpeed;
+		changeSpeed += (UnityEngine.Random.value - 0.5f) * 0.2f * changeSpeed;
 
-		float localFriction = friction;
-		friction = localFriction + (UnityEngine.Random.value - 0.5f) * 0.2f * localFriction;
+		friction += (UnityEngine.Random.value - 0.5f) * 0.2f * friction;
 
-		float localChangeDirDelay = changeDirDelay;
-		changeDirDelay = localChangeDirDelay + (UnityEngine.Random.value - 0.5f) * 0.2f * localChangeDirDelay;
+		changeDirDelay += (UnityEngine.Random.value - 0.5f) * 0.2f * changeDirDelay;
 
-		float localDirDistance = dirDistance;
-		dirDistance = localDirDistance + (UnityEngine.Random.value - 0.5f) * 0.2f * localDirDistance;
+		dirDistance += (UnityEngine.Random.value - 0.5f) * 0.2f * dirDistance;
 	}
 
 	protected override void FixedUpdate () {
