@@ -15,8 +15,7 @@ public class DummyExplosive : Dummy {
 		// bullet per child marker.
 		Transform[] shootDirs = shootPos.GetComponentsInChildren<Transform>();
 		for (int i = 1 ; i < shootDirs.Length; ++i) {
-			Projectile bullet;
-			bullet = Instantiate(dummyBullet, shootPos.position, Quaternion.identity) as Projectile;
+			Projectile bullet = Instantiate(dummyBullet, shootPos.position, Quaternion.identity);
 		    
 			targPos =  shootDirs[i].position - shootPos.position;
 			// Vertical jitter of ±dirOffsetAmount/2, then renormalized.

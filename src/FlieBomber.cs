@@ -83,8 +83,7 @@ public class FlieBomber : Enemy {
 		// Index 0 is shootPos itself; each child marker adds one bullet, but all of them aim at
 		// the player, so the markers only set the count.
 		for (int i = 1 ; i < shootDirs.Length; ++i) {
-			Projectile bullet;
-			bullet = Instantiate(bomberBullet, shootPos.position, Quaternion.identity) as Projectile;
+			Projectile bullet = Instantiate(bomberBullet, shootPos.position, Quaternion.identity);
 		    
 			// Aimed from the bomber's transform, not shootPos; each axis gets ±dirOffsetAmount/2
 			// of jitter.

@@ -73,7 +73,7 @@ public class Health : MonoBehaviour
 
     public float getHealth01()
     {
-        return Mathf.Clamp01( (float) health / (float) maxHealth); ;
+        return Mathf.Clamp01( health / maxHealth);
     }
 
     public bool IsAlive

@@ -7,8 +7,7 @@ public class ZombieBoid : Boid
         Vector3 velocity = Vector3.zero;
         if (!owner.CanMove)
             return velocity;
-        Zombie selfZombie = (Zombie)owner;
-        velocity = ((Vector3)Player.inst.getAvatarPos()- transform.position).normalized * owner.MoveSpeed;
+        velocity = (Player.inst.getAvatarPos()- transform.position).normalized * owner.MoveSpeed;
         return velocity;
     }
 }
