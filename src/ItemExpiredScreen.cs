@@ -56,11 +56,10 @@ public class ItemExpiredScreen : UiScreen
 		}
 		else
 		{
-			bool fl = false;
-			fl = currentInfo.prefsKey.Equals(ScrObj_Gun.EquipedGun);
+			bool isEquiped = currentInfo.prefsKey.Equals(ScrObj_Gun.EquipedGun);
 
 			timerAmountHolder.gameObject.SetActive(true);
-			equipedHolder.gameObject.SetActive(fl);
+			equipedHolder.gameObject.SetActive(isEquiped);
 		}
 	}
     public void closeBtn()
