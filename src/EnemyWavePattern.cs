@@ -11,9 +11,6 @@ public class EnemyWavePattern : MonoBehaviour
     bool hasRoomPos = false;
     public Vector3 TestCharPos { get { return testCharPos; } }
     public bool HasRoomPos { get { return hasRoomPos; } }
-    public EnemyWavePattern()
-    {
-    }
 
     public void init(Vector3 minPos, Vector3 maxPos)
     {
@@ -25,23 +22,22 @@ public class EnemyWavePattern : MonoBehaviour
         hasRoomPos = false;
         for (int x = 0; x < Width; x++)
         {
-            float xRatio = Mathf.Clamp01((float)x / (float)Width);
+            float xRatio = Mathf.Clamp01(x / Width);
 
             for (int y = 0; y < Height; y++)
             {
-                float yRatio = Mathf.Clamp01((float)y / (float)Height);
+                float yRatio = Mathf.Clamp01(y / Height);
                 // Get tile at location and convert it into a spawn tile
                 Vector3Int loc = new Vector3Int(x + tilemap.origin.x, y + tilemap.origin.y, 0);
-                Vector3Int roundloc = new Vector3Int(Mathf.RoundToInt(loc.x), Mathf.RoundToInt(loc.y), 0);
                 SpawnTile spawnTile = null;
-                var tileInTilemap = tilemap.GetTile(roundloc);
+                var tileInTilemap = tilemap.GetTile(loc);
                 if (PatternEditor.IsEditorOn)
                 {
                     try
                     {
                         if ((PlayerPosTile)tileInTilemap!= null)
                         {
-                            testCharPos = roundloc;
+                            testCharPos = loc;
                             hasRoomPos = true;
                         }
                     }
@@ -59,8 +55,7 @@ public class EnemyWavePattern : MonoBehaviour
                     }
                     continue; }
 
-                Creature element = null;
-                element = spawnTile.getRandomCreature();
+                Creature element = spawnTile.getRandomCreature();
 
                 if (element == null)
                 {
