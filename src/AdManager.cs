@@ -87,8 +87,8 @@ public class AdManager : MonoBehaviour
         // When the placement is not ready, failedAd fires at once and showingAd stays false.
         if (!Advertisement.IsReady("video"))
         {
-            Debug.Log($"placement state: " + Advertisement.GetPlacementState("video").ToString());
-            Debug.Log($"Ads not ready for placement '{"video"}'");
+            Debug.Log("placement state: " + Advertisement.GetPlacementState("video").ToString());
+            Debug.Log("Ads not ready for placement 'video'");
             failedAd?.Invoke();
             return;
         }
@@ -107,8 +107,8 @@ public class AdManager : MonoBehaviour
 
         if (!Advertisement.IsReady("rewardedVideo"))
         {
-            Debug.Log($"placement state: " + Advertisement.GetPlacementState("rewardedVideo").ToString());
-            Debug.Log($"Ads not ready for placement '{"rewardedVideo"}'");
+            Debug.Log("placement state: " + Advertisement.GetPlacementState("rewardedVideo").ToString());
+            Debug.Log("Ads not ready for placement 'rewardedVideo'");
             failedAd?.Invoke();
             return;
         }
@@ -239,7 +239,7 @@ public class AdManager : MonoBehaviour
         if (!Advertisement.IsReady(placementId))
         {
             string advState = Advertisement.GetPlacementState(placementId).ToString();
-            Debug.Log($"placement state: " + advState);
+            Debug.Log("placement state: " + advState);
             Debug.Log($"Ads not ready for placement '{placementId}'");
 
             if (!string.IsNullOrEmpty(advState))
