@@ -60,13 +60,19 @@ public class WaveManager : MonoBehaviour
     /// <summary>
     /// Fraction killed: 10 creatures with 4 alive gives 0.6. Zero before any wave.
     /// </summary>
-    public float Progress01 { get { return waveCreatures == null ? 0 : 1 - Mathf.Clamp01( new System.Func<float>(() =>{
+    public float Progress01
+    {
+        get
+        {
+            if (waveCreatures == null)
+                return 0;
             float resultAlive = 0;
             foreach (var creature in waveCreatures)
             {
                 if (creature.IsAlive)
                    resultAlive++;
             }
-            return resultAlive;
-        })() / waveCreatures.Count);} }
+            return 1 - Mathf.Clamp01(resultAlive / waveCreatures.Count);
+        }
+    }
 }
