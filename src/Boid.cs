@@ -217,9 +217,7 @@ public abstract class Boid : MonoBehaviour {
                     var hit = Physics2D.Raycast(transform.position, toObstacle, awareRadius,avoidMask);
 
                     // If the ray misses, hit.normal is zero.
-                    Vector3 dir2 = BrinelixHelper.GetReflectedDirection(toObstacle.normalized, hit.normal, 1f);
-  
-                    dir += dir2;
+                    dir += BrinelixHelper.GetReflectedDirection(toObstacle.normalized, hit.normal, 1f);
                 }
             }
             
@@ -238,12 +236,12 @@ public abstract class Boid : MonoBehaviour {
             for (int i = 0; i < hits.Length; i++) {
                 if (hits[i].gameObject == gameObject)
                     continue;
-                Vector3 dir2 = hits[i].transform.position - transform.position;
+                Vector3 toFood = hits[i].transform.position - transform.position;
                 
                 if (showDebug)
-                    Debug.DrawRay(transform.position, dir2, Color.white);
+                    Debug.DrawRay(transform.position, toFood, Color.white);
             
-                return dir2*foodWeight;
+                return toFood*foodWeight;
             }
 
             return Vector3.zero;
