@@ -204,7 +204,7 @@ public abstract class Creature : MonoBehaviour {
 
 	public virtual Vector3 findTargPos(float moveDistanceScale){
 		// Random direction at exactly moveDistanceScale from the current position.
-		Vector3 targPos = (Vector3)Random.insideUnitCircle.normalized * moveDistanceScale;
+		Vector3 targPos = Random.insideUnitCircle.normalized * moveDistanceScale;
 
 		Vector3 result = transform.position + targPos;
 		RaycastHit2D hit = Physics2D.Raycast(transform.position, targPos, targPos.magnitude, Physics2D.GetLayerCollisionMask(gameObject.layer));

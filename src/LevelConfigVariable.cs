@@ -46,7 +46,7 @@ public class LevelConfigVariable : ScriptableObject
 
     public Creature getRandomCreatureForWave( int waveIndex)
     {
-        var pools = new System.Collections.Generic.List<Creature>();
+        var pools = new List<Creature>();
         if (waves[waveIndex].dummy)
             pools.Add(enemyInsts.dummy);
         if (waves[waveIndex].flieNeutral)

@@ -27,7 +27,7 @@ public class PatternEditor : MonoBehaviour
             while (!Player.inst.IsAlive)
                 yield return null;
                 DuckRandom.InitRandom("Editor");
-            latestPattern = ((EnemyWavePattern) FindObjectOfType(typeof(EnemyWavePattern)));
+            latestPattern = FindObjectOfType<EnemyWavePattern>();
             if( latestPattern != null)
             {
                 latestPattern.init(minPos.position, maxPos.position);

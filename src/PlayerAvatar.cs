@@ -82,7 +82,6 @@ public class PlayerAvatar : Creature {
     }
 
     private void onChangeGun() {
-        renderers = null;
         renderers = GetComponentsInChildren<SpriteRenderer>();
     }
 
